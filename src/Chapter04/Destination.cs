@@ -1,0 +1,53 @@
+using UnityEngine;
+
+namespace Chapter04
+{
+    public class Destination : MonoBehaviour
+    {
+        /// <summary>
+        /// When set, the goal counts only once until the player leaves and enters again.
+        /// </summary>
+        [SerializeField] private bool multiDestinations;
+        private bool used = false;
+
+        private void Start()
+        {
+            if (PlayerPrefs.GetInt(K.PuzzleIndex, 0) > 0)
+            {
+                transform.GetChild(0).GetComponent<Ripple>().StartRipple();
+            }
+        }
+
+        private void OnTriggerEnter2D(Collider2D col)
+        {
+            if (col.tag == "BoundDetector")
+            {
+                // Without multiDestinations, entering again calls ReachedDestination each time.
+                if (multiDestinations && used)
+                {
+                    return;
+                }
+                Debug.Log("You have reached the destination");
+                used = true;
+                if (GameManager.instance != null)
+                {
+                    GameManager.instance.ReachedDestination();
+                }
+            }
+        }
+
+        private void OnTriggerExit2D(Collider2D col)
+        {
+            // Reset on any collider leaving, not only the one tagged "BoundDetector", so another
+            // object leaving also rearms the goal.
+            used = false;
+            if (col.tag == "BoundDetector")
+            {
+                if (GameManager.instance != null)
+                {
+                    GameManager.instance.LeftDestination();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Carries no data, so handlers cannot tell which knob was released.
+/// </summary>
+public delegate void OnKnobReleased();
