@@ -6,7 +6,7 @@ public enum Bound
 	/// <summary>
 	/// Values are 0 to 3 in declared order; reordering changes integer casts.
 	/// </summary>
-	NegaiveX,
+	NegativeX,
 	PositiveX,
 	NegativeY,
 	PositiveY

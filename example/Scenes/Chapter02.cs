@@ -1,0 +1,15 @@
+// The Chapter02GamePlay scene.
+using UnityEngine;
+using static Example.Build;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        public const int Chapter02PuzzleCount = 3;
+
+        static void Chapter02GamePlay()
+        {
+        }
+    }
+}

@@ -1,0 +1,141 @@
+// Stand-in for Unity's 2D physics, plainly: box and circle colliders without rotation, triggers,
+// Rigidbody2D velocity moving its object, and the enter and exit messages of touching pairs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        internal Vector3 Center => transform.position + Vector3.Scale(transform.lossyScale, offset);
+        internal Vector2 Scale => new Vector2(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider;
+        public GameObject gameObject => collider.gameObject;
+    }
+
+    static class Physics2DWorld
+    {
+        static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+
+        internal static void Clear()
+        {
+            contacts.Clear();
+        }
+
+        internal static void Step(float dt)
+        {
+            var live = new List<Collider2D>();
+            foreach (GameObject g in Engine.objects.ToList())
+            {
+                if (!g.activeInHierarchy)
+                {
+                    continue;
+                }
+                Rigidbody2D body = g.GetComponent<Rigidbody2D>();
+                if (body != null)
+                {
+                    g.transform.position += (Vector3)(body.velocity * dt);
+                }
+                live.AddRange(g.components.OfType<Collider2D>().Where(c => c.enabled));
+            }
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < live.Count; i++)
+            {
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider2D a = live[i], b = live[j];
+                    if (a.gameObject != b.gameObject && Touching(a, b) && (a.isTrigger || b.isTrigger || HasBody(a) || HasBody(b)))
+                    {
+                        now.Add((a, b));
+                    }
+                }
+            }
+            foreach ((Collider2D a, Collider2D b) in contacts.Where(p => !now.Contains(p)).ToList())
+            {
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Message(a, b, "OnTriggerExit2D");
+                }
+            }
+            var before = contacts;
+            contacts = now;
+            foreach ((Collider2D a, Collider2D b) in now.Where(p => !before.Contains(p)).ToList())
+            {
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Message(a, b, "OnTriggerEnter2D");
+                }
+                else
+                {
+                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a });
+                }
+            }
+        }
+
+        static void Message(Collider2D a, Collider2D b, string method)
+        {
+            Send(a, method, b);
+            Send(b, method, a);
+        }
+
+        static void Send(Collider2D target, string method, object arg)
+        {
+            if (!target.gameObject.destroyed)
+            {
+                Engine.Send(target.gameObject, method, arg);
+            }
+        }
+
+        static bool HasBody(Collider2D c)
+        {
+            return c.GetComponent<Rigidbody2D>() != null;
+        }
+
+        static bool Touching(Collider2D a, Collider2D b)
+        {
+            if (a is CircleCollider2D && b is BoxCollider2D)
+            {
+                return Touching(b, a);
+            }
+            Vector3 ca = a.Center, cb = b.Center;
+            if (a is BoxCollider2D ba && b is BoxCollider2D bb)
+            {
+                Vector2 ha = Vector3.Scale(ba.size, a.Scale) / 2, hb = Vector3.Scale(bb.size, b.Scale) / 2;
+                return Math.Abs(ca.x - cb.x) < ha.x + hb.x && Math.Abs(ca.y - cb.y) < ha.y + hb.y;
+            }
+            float rb = ((CircleCollider2D)b).radius * Math.Max(b.Scale.x, b.Scale.y);
+            if (a is BoxCollider2D box)
+            {
+                Vector2 h = Vector3.Scale(box.size, a.Scale) / 2;
+                float dx = Math.Max(Math.Abs(cb.x - ca.x) - h.x, 0), dy = Math.Max(Math.Abs(cb.y - ca.y) - h.y, 0);
+                return dx * dx + dy * dy < rb * rb;
+            }
+            float ra = ((CircleCollider2D)a).radius * Math.Max(a.Scale.x, a.Scale.y);
+            return Vector3.Distance(new Vector3(ca.x, ca.y), new Vector3(cb.x, cb.y)) < ra + rb;
+        }
+    }
+}
