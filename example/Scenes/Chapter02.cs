@@ -6,7 +6,7 @@ namespace Example
 {
     public static partial class Scenes
     {
-        public const int Chapter02PuzzleCount = 3;
+        public const int Chapter02PuzzleCount = 4;
 
         static void Chapter02GamePlay()
         {

@@ -6,7 +6,7 @@ namespace Example
 {
     public static partial class Scenes
     {
-        public const int Chapter03PuzzleCount = 3;
+        public const int Chapter03PuzzleCount = 2;
 
         static void Chapter03GamePlay()
         {

@@ -6,7 +6,7 @@ namespace Example
 {
     public static partial class Scenes
     {
-        public const int Chapter04PuzzleCount = 3;
+        public const int Chapter04PuzzleCount = 2;
 
         static void Chapter04GamePlay()
         {
