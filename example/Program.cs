@@ -40,7 +40,7 @@ namespace Example
                 {
                     Do(line);
                 }
-                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+                catch (Exception e)
                 {
                     Console.WriteLine("error: " + e.Message);
                 }
