@@ -33,6 +33,7 @@ namespace Example
             Application.persistentDataPath = Environment.GetEnvironmentVariable("PUZZLE_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "puzzle");
             Start(args.Length > 0 ? args[0] : null);
+            Engine.Step();
             string line;
             while (!Engine.quit && (line = Console.ReadLine()) != null)
             {
