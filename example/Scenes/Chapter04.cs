@@ -46,8 +46,7 @@ namespace Example
             Obj("Particles", opener.transform).Add<ParticleSystem>().isPlaying = true;
             opener.Add<SwitchOpener>().Set("switcher", switcher).Set("objectColor", new Color(1, 0.5f, 0))
                 .Set("objectChangers", new[] { new ObjectChanger { objectToChange = gate.gameObject, changedObject = open } })
-                .Set("objectRemovers", new[] { new ObjectRemover { objectToRemove = gateWall.gameObject } })
-                .Set("objectAdders", new ObjectAdder[0]);
+                .Set("objectRemovers", new[] { new ObjectRemover { objectToRemove = gateWall.gameObject } });
 
             PuzzleKnob knob = Knob();
             knob.gameObject.SetActive(false);
