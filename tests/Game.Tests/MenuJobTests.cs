@@ -42,7 +42,10 @@ namespace Game.Tests
             body.velocity = new Vector2(1, 1);
             Play.Do("wait 0.5");
             Assert.Equal(new Vector2(-1, -1), body.velocity);
-            Assert.All(flares.Skip(1), f => Assert.NotEqual(from[flares.ToList().IndexOf(f)], f.transform.position));
+            for (int i = 1; i < flares.Length; i++)
+            {
+                Assert.NotEqual(from[i], flares[i].transform.position);
+            }
             Assert.InRange(flares[1].transform.localScale.x, 0.3f, 0.7f);
         }
 
