@@ -160,7 +160,8 @@ namespace UnityEngine
             Time.deltaTime = FrameTime;
             Time.time = (float)time;
 
-            foreach (MonoBehaviour mb in Behaviours())
+            List<MonoBehaviour> behaviours = Behaviours();
+            foreach (MonoBehaviour mb in behaviours)
             {
                 if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed)
                 {
@@ -168,7 +169,7 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in behaviours)
             {
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed)
                 {
@@ -179,7 +180,7 @@ namespace UnityEngine
             RunRoutines();
             DG.Tweening.TweenManager.Tick(FrameTime);
             Animator.TickAll();
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in behaviours)
             {
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed)
                 {

@@ -62,14 +62,16 @@ namespace UnityEngine
                 live.AddRange(g.components.OfType<Collider2D>().Where(c => c.enabled));
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < live.Count; i++)
+            var shapes = live.Select(c => (c, center: c.Center, size: Size(c), active: c.isTrigger || HasBody(c))).ToList();
+            for (int i = 0; i < shapes.Count; i++)
             {
-                for (int j = i + 1; j < live.Count; j++)
+                for (int j = i + 1; j < shapes.Count; j++)
                 {
-                    Collider2D a = live[i], b = live[j];
-                    if (a.gameObject != b.gameObject && Touching(a, b) && (a.isTrigger || b.isTrigger || HasBody(a) || HasBody(b)))
+                    var a = shapes[i];
+                    var b = shapes[j];
+                    if ((a.active || b.active) && a.c.gameObject != b.c.gameObject && Touching(a.c, a.center, a.size, b.c, b.center, b.size))
                     {
-                        now.Add((a, b));
+                        now.Add((a.c, b.c));
                     }
                 }
             }
@@ -115,27 +117,30 @@ namespace UnityEngine
             return c.GetComponent<Rigidbody2D>() != null;
         }
 
-        static bool Touching(Collider2D a, Collider2D b)
+        /// <summary>A box's half extents, or a circle's radius in x.</summary>
+        static Vector2 Size(Collider2D c)
+        {
+            return c is BoxCollider2D box ? (Vector2)(Vector3.Scale(box.size, c.Scale) / 2)
+                : new Vector2(((CircleCollider2D)c).radius * Math.Max(c.Scale.x, c.Scale.y), 0);
+        }
+
+        static bool Touching(Collider2D a, Vector3 ca, Vector2 sa, Collider2D b, Vector3 cb, Vector2 sb)
         {
             if (a is CircleCollider2D && b is BoxCollider2D)
             {
-                return Touching(b, a);
+                return Touching(b, cb, sb, a, ca, sa);
             }
-            Vector3 ca = a.Center, cb = b.Center;
-            if (a is BoxCollider2D ba && b is BoxCollider2D bb)
+            if (a is BoxCollider2D && b is BoxCollider2D)
             {
-                Vector2 ha = Vector3.Scale(ba.size, a.Scale) / 2, hb = Vector3.Scale(bb.size, b.Scale) / 2;
-                return Math.Abs(ca.x - cb.x) < ha.x + hb.x && Math.Abs(ca.y - cb.y) < ha.y + hb.y;
+                return Math.Abs(ca.x - cb.x) < sa.x + sb.x && Math.Abs(ca.y - cb.y) < sa.y + sb.y;
             }
-            float rb = ((CircleCollider2D)b).radius * Math.Max(b.Scale.x, b.Scale.y);
-            if (a is BoxCollider2D box)
+            if (a is BoxCollider2D)
             {
-                Vector2 h = Vector3.Scale(box.size, a.Scale) / 2;
-                float dx = Math.Max(Math.Abs(cb.x - ca.x) - h.x, 0), dy = Math.Max(Math.Abs(cb.y - ca.y) - h.y, 0);
-                return dx * dx + dy * dy < rb * rb;
+                float dx = Math.Max(Math.Abs(cb.x - ca.x) - sa.x, 0), dy = Math.Max(Math.Abs(cb.y - ca.y) - sa.y, 0);
+                return dx * dx + dy * dy < sb.x * sb.x;
             }
-            float ra = ((CircleCollider2D)a).radius * Math.Max(a.Scale.x, a.Scale.y);
-            return Vector3.Distance(new Vector3(ca.x, ca.y), new Vector3(cb.x, cb.y)) < ra + rb;
+            float distance = Vector3.Distance(new Vector3(ca.x, ca.y), new Vector3(cb.x, cb.y));
+            return distance < sa.x + sb.x;
         }
     }
 }
