@@ -1,5 +1,6 @@
 // The Chapter01GamePlay scene: puzzles generated from the maps in Resources/Chapter01/PuzzleNN
-// (Path.png: path tiles by PathColor; Items.png: knob, destination and enemies).
+// (Path.png: path tiles by PathColor; Items.png: knob, destination and enemies: the README lists
+// the colours).
 using System.Collections.Generic;
 using Chapter01;
 using TMPro;
@@ -18,6 +19,7 @@ namespace Example
         public static readonly Color Chapter01KnobColor = new Color(0, 0, 1);
         public static readonly Color Chapter01DestinationColor = new Color(1, 0, 0);
         public static readonly Color Chapter01EnemyColor = new Color(0, 1, 1);
+        public static readonly Color Chapter01GuardColor = new Color(1, 1, 0);
 
         static void Chapter01GamePlay()
         {
@@ -32,6 +34,7 @@ namespace Example
             colors.Add(new ColorToPrefab { color = Chapter01KnobColor, prefab = Engine.MakePrefab(Knob().gameObject) });
             colors.Add(new ColorToPrefab { color = Chapter01DestinationColor, prefab = Engine.MakePrefab(DestinationObject<Destination>().gameObject) });
             colors.Add(new ColorToPrefab { color = Chapter01EnemyColor, prefab = Engine.MakePrefab(Enemy(EnemyMoveAxis.y, MoveDir.Down).gameObject) });
+            colors.Add(new ColorToPrefab { color = Chapter01GuardColor, prefab = Engine.MakePrefab(Enemy(EnemyMoveAxis.x, MoveDir.Right).gameObject) });
             GameObject generator = Obj("PuzzleGenerator");
             generator.Add<PuzzleGenerator>()
                 .Set("gridPoint", Obj("GridPoint", null, Chapter01Start).transform)
