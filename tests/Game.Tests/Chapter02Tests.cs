@@ -103,15 +103,15 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("true,true,true,false", "SelectChapter")]
-        [InlineData("false,true,true,false", "Chapter02SelectPuzzle")]
-        public void LastPuzzlePlaysCutSceneOnlyWhenAllAreDone(string done, string next)
+        [InlineData("true,true,true,false", true)]
+        [InlineData("false,true,true,false", false)]
+        public void LastPuzzlePlaysCutSceneOnlyWhenAllAreDone(string done, bool all)
         {
             At(3, done);
             Go("right", "right", "down", "up", "right", "right");
-            Play.Do("wait 8");
-            Assert.Equal(next == "SelectChapter", Play.Printed("ChapterComplete"));
-            Assert.Equal(next, SceneManager.GetActiveScene().name);
+            Play.Do("wait 0.3");
+            Assert.Equal(all, Play.Printed("ChapterComplete"));
+            Assert.Equal(all ? "Chapter02GamePlay" : "Chapter02SelectPuzzle", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
