@@ -53,6 +53,7 @@ namespace Example
                 _ => new Vector3(0, 0.3f)
             };
             GameObject g = Obj("Bound" + side, parent, cell + offset, "Bound");
+            g.Add<SpriteRenderer>().sprite = Blank;
             Box(g, 0.2f);
             return g.Add<PositionBound>().Set("bound", side);
         }
@@ -61,6 +62,7 @@ namespace Example
         public static Director DirectorAt(bool moveX, bool moveY, Transform parent, Vector3 cell = default)
         {
             GameObject g = Obj("Director", parent, cell, "Director");
+            g.Add<SpriteRenderer>().sprite = Blank;
             Box(g, 0.5f);
             return g.Add<Director>().Set("moveX", moveX).Set("moveY", moveY);
         }
