@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's object model: Object with Unity's null semantics, GameObject,
 // components, Behaviour, MonoBehaviour, Transform and RectTransform.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -253,13 +252,13 @@ namespace UnityEngine
             Engine.CancelTimers(this);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(System.Collections.IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -333,11 +332,6 @@ namespace UnityEngine
                 }
             }
             return current;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToList().GetEnumerator();
         }
     }
 

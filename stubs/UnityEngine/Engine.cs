@@ -158,7 +158,6 @@ namespace UnityEngine
             frameCount++;
             time += FrameTime;
             Time.deltaTime = FrameTime;
-            Time.time = (float)time;
 
             List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour mb in behaviours)

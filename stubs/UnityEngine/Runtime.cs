@@ -65,7 +65,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime = Engine.FrameTime;
-        public static float time;
     }
 
     public enum KeyCode
@@ -98,7 +97,6 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
         public static readonly List<Touch> touches = new List<Touch>();
-        static readonly bool[] held = new bool[3];
         static readonly bool[] down = new bool[3];
         static readonly bool[] up = new bool[3];
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -108,18 +106,16 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
-        public static bool GetMouseButton(int button) => held[button];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static float GetAxisRaw(string axis) => axes.TryGetValue(axis, out float v) ? v : 0;
 
         public static void PressMouse(int button = 0)
         {
-            held[button] = down[button] = true;
+            down[button] = true;
         }
 
         public static void ReleaseMouse(int button = 0)
         {
-            held[button] = false;
             up[button] = true;
         }
 
@@ -147,7 +143,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            Array.Clear(held);
             touches.Clear();
             mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
         }
@@ -263,7 +258,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Color backgroundColor;
-        public bool orthographic = true;
         public float orthographicSize = Screen.height / 200f;
 
         public static Camera main
