@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's object model: Object with Unity's null semantics, GameObject,
 // components, Behaviour, MonoBehaviour, Transform and RectTransform.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -252,7 +253,7 @@ namespace UnityEngine
             Engine.CancelTimers(this);
         }
 
-        public Coroutine StartCoroutine(System.Collections.IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
         }
