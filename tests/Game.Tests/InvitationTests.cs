@@ -22,6 +22,7 @@ namespace Game.Tests
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
             return port;
         }
 
