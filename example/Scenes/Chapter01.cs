@@ -23,7 +23,7 @@ namespace Example
 
         static void Chapter01GamePlay()
         {
-            GameManager manager = Obj("GameManager").Add<GameManager>();
+            GameManager manager = Obj("GameManager").AddComponent<GameManager>();
             PlayServices(manager.Back, ChapterColors[0]);
 
             var colors = new List<ColorToPrefab>();
@@ -36,7 +36,7 @@ namespace Example
             colors.Add(new ColorToPrefab { color = Chapter01EnemyColor, prefab = Engine.MakePrefab(Enemy(EnemyMoveAxis.y, MoveDir.Down).gameObject) });
             colors.Add(new ColorToPrefab { color = Chapter01GuardColor, prefab = Engine.MakePrefab(Enemy(EnemyMoveAxis.x, MoveDir.Right).gameObject) });
             GameObject generator = Obj("PuzzleGenerator");
-            generator.Add<PuzzleGenerator>()
+            generator.AddComponent<PuzzleGenerator>()
                 .Set("gridPoint", Obj("GridPoint", null, Chapter01Start).transform)
                 .Set("path", "Chapter01")
                 .Set("maps", new[]
@@ -49,11 +49,11 @@ namespace Example
             // The tutorial's marks sit on Puzzle01: knob at the start, destination two right and one up.
             GameObject tutorial = Obj("Tutorial");
             Transform direction = Obj("Direction", tutorial.transform, Chapter01Start).transform;
-            direction.gameObject.Add<TrailRenderer>();
+            direction.gameObject.AddComponent<TrailRenderer>();
             direction.gameObject.SetActive(false);
-            TextMeshPro swipe = Obj("SwipeText", tutorial.transform, new Vector3(0, 3)).Add<TextMeshPro>();
+            TextMeshPro swipe = Obj("SwipeText", tutorial.transform, new Vector3(0, 3)).AddComponent<TextMeshPro>();
             swipe.color = new Color(0, 0, 0, 0);
-            tutorial.Add<Tutorial>()
+            tutorial.AddComponent<Tutorial>()
                 .Set("playerRipple", Sprite("PlayerRipple", tutorial.transform, Chapter01Start).transform)
                 .Set("destinationRipple", Sprite("DestinationRipple", tutorial.transform, Chapter01Start + new Vector3(2, 1)).transform)
                 .Set("direction", direction)
@@ -62,8 +62,8 @@ namespace Example
                 .Set("dodgeEnemy", Blank);
 
             GameObject trail = Obj("KnobTrail", null, Chapter01Start);
-            trail.Add<Follower>();
-            trail.Add<KnobTrail>().Set("rend", trail.Add<LineRenderer>());
+            trail.AddComponent<Follower>();
+            trail.AddComponent<KnobTrail>().Set("rend", trail.AddComponent<LineRenderer>());
         }
     }
 }

@@ -33,14 +33,14 @@ namespace Example
             // The gate's wall stands in the cell before it, blocking the step right into the gate.
             SpriteRenderer gate = Sprite("Gate", null);
             Box(gate.gameObject, 0.5f);
-            gate.gameObject.Add<Gate>().Set("correspondingBound", Wall(Bound.PositiveX, gate.transform, new Vector3(-1, 0)).transform);
+            gate.gameObject.AddComponent<Gate>().Set("correspondingBound", Wall(Bound.PositiveX, gate.transform, new Vector3(-1, 0)).transform);
             colors.Add(new ColorToPrefab { color = Chapter02Gate, prefab = Engine.MakePrefab(gate.gameObject) });
             // The Ripple sits on the destination itself: GameManager takes it from the first child of
             // the puzzle's "Destination"; the small box keeps the rippling trigger inside its cell.
             SpriteRenderer destination = Sprite("Destination", null);
             Box(destination.gameObject, 0.3f);
-            destination.gameObject.Add<Ripple>();
-            destination.gameObject.Add<Destination>();
+            destination.gameObject.AddComponent<Ripple>();
+            destination.gameObject.AddComponent<Destination>();
             colors.Add(new ColorToPrefab { color = Chapter02Destination, prefab = Engine.MakePrefab(destination.gameObject) });
             colors.Add(new ColorToPrefab { color = Chapter02Enemy, prefab = Engine.MakePrefab(Enemy(EnemyMoveAxis.y, MoveDir.Down).gameObject) });
 
@@ -48,7 +48,7 @@ namespace Example
             Obj("Path", elements.transform);
             Obj("Enemies", elements.transform);
             Obj("Destination", elements.transform);
-            PuzzleGenerator generator = Obj("Puzzle").Add<PuzzleGenerator>()
+            PuzzleGenerator generator = Obj("Puzzle").AddComponent<PuzzleGenerator>()
                 .Set("xPixels", Chapter02Width).Set("yPixels", 4)
                 .Set("elementsPrefab", Engine.MakePrefab(elements)).Set("switcherPrefab", Engine.MakePrefab(Obj("Switcher")))
                 .Set("gridPoint", Obj("GridPoint").transform)
@@ -64,10 +64,10 @@ namespace Example
                 positions[i] = new PuzzlePositions { cameraPosition = new Vector3(x + 2, 1.5f, -10), playerPosition = new Vector3(x, 1) };
             }
             Tutorial tutorial = Chapter02Tutorial();
-            Obj("GameManager").Add<GameManager>().Set("cam", cam).Set("puzzlePositions", positions)
+            Obj("GameManager").AddComponent<GameManager>().Set("cam", cam).Set("puzzlePositions", positions)
                 .Set("player", knob).Set("tutorial", tutorial);
 
-            Obj("Links").Add<Chapter02Links>().run = () =>
+            Obj("Links").AddComponent<Chapter02Links>().run = () =>
             {
                 for (int i = 0; i < positions.Length; i++)
                 {
@@ -88,15 +88,15 @@ namespace Example
         static Tutorial Chapter02Tutorial()
         {
             Transform t = Obj("Tutorial").transform;
-            TextMeshPro text = Obj("SwipeText", t, new Vector3(2, 4)).Add<TextMeshPro>();
+            TextMeshPro text = Obj("SwipeText", t, new Vector3(2, 4)).AddComponent<TextMeshPro>();
             text.color = new Color(0, 0, 0, 0);
             GameObject particles = Obj("Particles", Obj("Friend", text.transform).transform);
-            particles.Add<ParticleSystem>();
+            particles.AddComponent<ParticleSystem>();
             particles.SetActive(false);
             GameObject direction = Obj("Direction", t, new Vector3(0, 1));
-            direction.Add<TrailRenderer>();
+            direction.AddComponent<TrailRenderer>();
             direction.SetActive(false);
-            return t.gameObject.Add<Tutorial>().Set("swipeText", text).Set("direction", direction.transform)
+            return t.gameObject.AddComponent<Tutorial>().Set("swipeText", text).Set("direction", direction.transform)
                 .Set("playerRipple", Sprite("PlayerRipple", t, new Vector3(0, 1)).transform)
                 .Set("destinationRipple", Sprite("DestinationRipple", t, new Vector3(3, 1)).transform)
                 .Set("directionWayPoints", new[] { new Vector3(3, 1) })

@@ -34,21 +34,21 @@ namespace Example
             Layer(p2, "Hidden", new[] { (-1, -1, false, true), (-1, 0, false, true) },
                 new[] { (-1, -1, Bound.NegativeY), (-1, 0, Bound.PositiveY) }, new (int, int, EnemyMoveAxis, MoveDir)[0], null);
 
-            Obj("GameManager").Add<Chapter03.GameManager>()
+            Obj("GameManager").AddComponent<Chapter03.GameManager>()
                 .Set("puzzles", new[] { p1, p2 }).Set("playerPrefab", knob.gameObject).Set("player", knob)
                 .Set("playerPositions", new[] { new Vector3(0, 0), new Vector3(-1, -1) });
 
             GameObject button = Obj("Switch", null, new Vector3(0, -4));
             Box(button, 1, false);
-            button.Add<ButtonSwitcher>();
+            button.AddComponent<ButtonSwitcher>();
             Sprite("Pulse", button.transform).enabled = false;
 
             GameObject tutorial = Obj("Tutorial", null, new Vector3(0, 4));
-            TextMeshPro swipe = Obj("TutorialSwipe", tutorial.transform).Add<TextMeshPro>();
+            TextMeshPro swipe = Obj("TutorialSwipe", tutorial.transform).AddComponent<TextMeshPro>();
             swipe.text = "Swipe to move";
-            TextMeshPro tap = Obj("TutorialSwitch", tutorial.transform, new Vector3(0, -1)).Add<TextMeshPro>();
+            TextMeshPro tap = Obj("TutorialSwitch", tutorial.transform, new Vector3(0, -1)).AddComponent<TextMeshPro>();
             tap.text = "Tap the switch to see the hidden path";
-            tutorial.Add<Chapter03.Tutorial>().Set("textMesh", new[] { swipe, tap });
+            tutorial.AddComponent<Chapter03.Tutorial>().Set("textMesh", new[] { swipe, tap });
         }
 
         /// <summary>A layer: grid sprites and directors on the given cells, walls, enemies and an

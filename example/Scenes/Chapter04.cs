@@ -43,14 +43,14 @@ namespace Example
             GameObject open = Engine.MakePrefab(Sprite("GateOpen", null).gameObject);
             GameObject opener = Obj("Switch", e2, new Vector3(3, -1));
             Box(opener, 0.5f);
-            Obj("Particles", opener.transform).Add<ParticleSystem>().isPlaying = true;
-            opener.Add<SwitchOpener>().Set("switcher", switcher).Set("objectColor", new Color(1, 0.5f, 0))
+            Obj("Particles", opener.transform).AddComponent<ParticleSystem>().isPlaying = true;
+            opener.AddComponent<SwitchOpener>().Set("switcher", switcher).Set("objectColor", new Color(1, 0.5f, 0))
                 .Set("objectChangers", new[] { new ObjectChanger { objectToChange = gate.gameObject, changedObject = open } })
                 .Set("objectRemovers", new[] { new ObjectRemover { objectToRemove = gateWall.gameObject } });
 
             PuzzleKnob knob = Knob();
             knob.gameObject.SetActive(false);
-            var manager = Obj("GameManager").Add<Chapter04.GameManager>()
+            var manager = Obj("GameManager").AddComponent<Chapter04.GameManager>()
                 .Set("puzzles", new[] { e1.parent, e2.parent })
                 .Set("playerPrefab", knob.gameObject)
                 .Set("player1Positions", new[] { new Vector3(0, 1), new Vector3(0, 2) })
@@ -64,11 +64,11 @@ namespace Example
             endKnob.transform.SetParent(end.transform, false);
             endKnob.transform.localPosition = new Vector3(0, -6);
             GameObject text = Obj("EndText", end.transform, new Vector3(0, 4));
-            text.Add<MeshRenderer>();
-            TextMeshPro label = text.Add<TextMeshPro>();
+            text.AddComponent<MeshRenderer>();
+            TextMeshPro label = text.AddComponent<TextMeshPro>();
             label.text = "CHAPTER COMPLETE";
             label.color = new Color(0, 0, 0, 0);
-            end.Add<EndScene>().Set("gameBG", background).Set("home", home).Set("player", endKnob).Set("text", label);
+            end.AddComponent<EndScene>().Set("gameBG", background).Set("home", home).Set("player", endKnob).Set("text", label);
         }
 
         /// <summary>A template with its Elements (child 0) and their groups.</summary>

@@ -11,8 +11,8 @@ namespace Example
             MainCamera(ChapterColors[0]);
             RectTransform canvas = UI("Canvas", null, default, new Vector2(Screen.width, Screen.height));
             RectTransform panel = UI("ScrollPanel", canvas, default, new Vector2(Utils.screenRefWidth, Utils.screenRefHeight));
-            ChapterScroller scroller = panel.gameObject.Add<ChapterScroller>();
-            ChapterUISetup setup = Obj("ChapterUISetup").Add<ChapterUISetup>()
+            ChapterScroller scroller = panel.gameObject.AddComponent<ChapterScroller>();
+            ChapterUISetup setup = Obj("ChapterUISetup").AddComponent<ChapterUISetup>()
                 .Set("chapterScroller", scroller).Set("scrollPanel", panel)
                 .Set("chapterScenes", new[] { "Chapter01SelectPuzzle", "Chapter02SelectPuzzle", "Chapter03SelectPuzzle", "Chapter04SelectPuzzle" });
             for (int i = 0; i < 4; i++)

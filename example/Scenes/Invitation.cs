@@ -11,10 +11,10 @@ namespace Example
         {
             MainCamera(Color.black);
             RectTransform canvas = UI("Canvas", null, default, new Vector2(Screen.width, Screen.height));
-            InvitationManager manager = Obj("InvitationManager").Add<InvitationManager>();
-            TMP_InputField email = UI("Email", canvas).gameObject.Add<TMP_InputField>();
+            InvitationManager manager = Obj("InvitationManager").AddComponent<InvitationManager>();
+            TMP_InputField email = UI("Email", canvas).gameObject.AddComponent<TMP_InputField>();
             RectTransform panel = UI("InviteCodePanel", canvas);
-            TMP_InputField code = UI("InviteCode", panel).gameObject.Add<TMP_InputField>();
+            TMP_InputField code = UI("InviteCode", panel).gameObject.AddComponent<TMP_InputField>();
             Button("SubmitInviteCode", panel, manager.SubmitInviteCode);
             panel.gameObject.SetActive(false);
             GameObject check = Button("CheckEmail", canvas, manager.CheckEmail).gameObject;

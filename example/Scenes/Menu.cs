@@ -15,7 +15,7 @@ namespace Example
         static void Splash()
         {
             MainCamera(Color.black);
-            Obj("Splash").Add<Splash>();
+            Obj("Splash").AddComponent<Splash>();
             SceneMaster();
             Sound();
             Splash splash = GameObject.Find("Splash").GetComponent<Splash>();
@@ -35,7 +35,7 @@ namespace Example
                 locks[i].SetActive(i > 0);
             }
             GameObject manager = Obj("ChaptersManager");
-            ChaptersManager chapters = manager.Add<ChaptersManager>();
+            ChaptersManager chapters = manager.AddComponent<ChaptersManager>();
             Slider next = Crank("SliderNext", canvas, chapters);
             Slider previous = Crank("SliderPrevious", canvas, chapters);
             chapters.Set("chapterScenes", new[] { "Chapter01SelectPuzzle", "Chapter02SelectPuzzle", "Chapter03SelectPuzzle", "Chapter04SelectPuzzle" })
@@ -45,8 +45,8 @@ namespace Example
                 .Set("chaptersLocked", new[] { false, true, true, true })
                 .Set("locked", locks)
                 .Set("bgColors", ChapterColors);
-            Button("Play", canvas, chapters.Play).gameObject.Add<ButtonPress>().Set("setEase", true);
-            Button("Feedback", canvas, chapters.Feedback).gameObject.Add<ButtonPress>();
+            Button("Play", canvas, chapters.Play).gameObject.AddComponent<ButtonPress>().Set("setEase", true);
+            Button("Feedback", canvas, chapters.Feedback).gameObject.AddComponent<ButtonPress>();
 
             GameObject flares = Obj("Flares");
             foreach (var (name, position, size) in new[]
@@ -58,12 +58,12 @@ namespace Example
                 Box(Obj(name, flares.transform, position), 1, false).size = size;
             }
             SpriteRenderer flare = Sprite("BGFlare", flares.transform, default, new Color(1, 1, 1, 0.5f));
-            flare.gameObject.Add<Rigidbody2D>();
-            flare.gameObject.Add<CircleCollider2D>();
-            flare.gameObject.Add<BGFlare>();
+            flare.gameObject.AddComponent<Rigidbody2D>();
+            flare.gameObject.AddComponent<CircleCollider2D>();
+            flare.gameObject.AddComponent<BGFlare>();
 
-            Text("FPS", canvas).gameObject.Add<FPS>();
-            Obj("Music").Add<Music>()
+            Text("FPS", canvas).gameObject.AddComponent<FPS>();
+            Obj("Music").AddComponent<Music>()
                 .Set("musicClips", new[] { new AudioClip("music1"), new AudioClip("music2"), new AudioClip("music3") })
                 .Set("lowVolume", 0.1f).Set("highVolume", 0.6f);
             SceneMaster();
@@ -73,10 +73,10 @@ namespace Example
         static Slider Crank(string name, Transform canvas, ChaptersManager chapters)
         {
             RectTransform r = UI(name, canvas, default, new Vector2(300, 60));
-            Slider slider = r.gameObject.Add<Slider>();
+            Slider slider = r.gameObject.AddComponent<Slider>();
             slider.minValue = 0;
             slider.maxValue = 100;
-            r.gameObject.Add<SliderPressed>();
+            r.gameObject.AddComponent<SliderPressed>();
             slider.onValueChanged.AddListener(v => chapters.ValueChanged(slider));
             return slider;
         }

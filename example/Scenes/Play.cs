@@ -18,12 +18,12 @@ namespace Example
         {
             GameObject g = Obj(name, null, default, "Player");
             Box(g, 0.5f, false);
-            g.Add<Animator>().AddClip("ChangePosition", KnobMoveLength, (0.05f, "DoneMove"), (KnobMoveLength, "AnimationDone"));
+            g.AddComponent<Animator>().AddClip("ChangePosition", KnobMoveLength, (0.05f, "DoneMove"), (KnobMoveLength, "AnimationDone"));
             Box(Obj("BoundDetector", g.transform, default, "BoundDetector"), 0.5f);
-            ParticleSystem particles = Obj("Particles", g.transform).Add<ParticleSystem>();
-            g.Add<SpriteDeformerAnimation>().meshRender = g.Add<MeshRenderer>();
+            ParticleSystem particles = Obj("Particles", g.transform).AddComponent<ParticleSystem>();
+            g.AddComponent<SpriteDeformerAnimation>().meshRender = g.AddComponent<MeshRenderer>();
             GameObject fake = Engine.MakePrefab(Sprite("FakeKnob", null).gameObject);
-            return g.Add<PuzzleKnob>()
+            return g.AddComponent<PuzzleKnob>()
                 .Set("referenceMaterial", new Material { name = "Knob" })
                 .Set("fakeKnobPrefab", fake)
                 .Set("particles", particles);
@@ -33,13 +33,13 @@ namespace Example
         public static Enemy Enemy(EnemyMoveAxis axis, MoveDir direction)
         {
             GameObject g = Obj("Enemy", null, default, "Enemy");
-            g.Add<SpriteRenderer>().sprite = Blank;
+            g.AddComponent<SpriteRenderer>().sprite = Blank;
             Box(g, 0.5f);
             GameObject detector = Obj("PlayerDetector", g.transform);
             Box(detector, 0.5f);
-            detector.Add<PlayerDetector>();
-            detector.Add<EnemyBoundDetector>();
-            return g.Add<Enemy>().Set("moveAxis", axis).Set("moveDir", direction);
+            detector.AddComponent<PlayerDetector>();
+            detector.AddComponent<EnemyBoundDetector>();
+            return g.AddComponent<Enemy>().Set("moveAxis", axis).Set("moveDir", direction);
         }
 
         /// <summary>A wall on one side of a cell, inside the cell, as a child of parent.</summary>
@@ -53,18 +53,18 @@ namespace Example
                 _ => new Vector3(0, 0.3f)
             };
             GameObject g = Obj("Bound" + side, parent, cell + offset, "Bound");
-            g.Add<SpriteRenderer>().sprite = Blank;
+            g.AddComponent<SpriteRenderer>().sprite = Blank;
             Box(g, 0.2f);
-            return g.Add<PositionBound>().Set("bound", side);
+            return g.AddComponent<PositionBound>().Set("bound", side);
         }
 
         /// <summary>A Director that allows the given axes, as a child of parent.</summary>
         public static Director DirectorAt(bool moveX, bool moveY, Transform parent, Vector3 cell = default)
         {
             GameObject g = Obj("Director", parent, cell, "Director");
-            g.Add<SpriteRenderer>().sprite = Blank;
+            g.AddComponent<SpriteRenderer>().sprite = Blank;
             Box(g, 0.5f);
-            return g.Add<Director>().Set("moveX", moveX).Set("moveY", moveY);
+            return g.AddComponent<Director>().Set("moveX", moveX).Set("moveY", moveY);
         }
 
         /// <summary>
@@ -96,9 +96,9 @@ namespace Example
         public static T DestinationObject<T>(Transform parent = null, Vector3 position = default) where T : Component
         {
             SpriteRenderer d = Sprite("Destination", parent, position);
-            Sprite("Ripple", d.transform).gameObject.Add<Ripple>();
+            Sprite("Ripple", d.transform).gameObject.AddComponent<Ripple>();
             Box(d.gameObject, 0.5f);
-            return d.gameObject.Add<T>();
+            return d.gameObject.AddComponent<T>();
         }
 
         /// <summary>Camera, SceneMaster, Sound, Music, NativeShare, the game menu with Pause,
@@ -108,12 +108,12 @@ namespace Example
             MainCamera(background);
             SceneMaster();
             Sound();
-            Obj("Music").Add<Music>()
+            Obj("Music").AddComponent<Music>()
                 .Set("musicClips", new[] { new AudioClip("music1"), new AudioClip("music2"), new AudioClip("music3") })
                 .Set("lowVolume", 0.1f).Set("highVolume", 0.6f);
-            Obj("NativeShare").Add<NativeShare>();
+            Obj("NativeShare").AddComponent<NativeShare>();
             RectTransform canvas = UI("Canvas", null, default, new Vector2(Screen.width, Screen.height));
-            GameMenuManager menu = Obj("GameMenuManager").Add<GameMenuManager>();
+            GameMenuManager menu = Obj("GameMenuManager").AddComponent<GameMenuManager>();
             Button pause = Button("Pause", canvas, menu.Pause);
             Image("Pulse", pause.transform).enabled = false;
             RectTransform panel = UI("MenuPanel", canvas, new Vector2(0, 1160), new Vector2(Screen.width, 400));
@@ -132,7 +132,7 @@ namespace Example
             {
                 c.gameObject.SetActive(false);
             }
-            scene.gameObject.Add<CutScene>().Set("panel", cutPanel).Set("imageCircle1", circle1).Set("imageCircle2", circle2).Set("text", text);
+            scene.gameObject.AddComponent<CutScene>().Set("panel", cutPanel).Set("imageCircle1", circle1).Set("imageCircle2", circle2).Set("text", text);
         }
     }
 }

@@ -15,12 +15,12 @@ namespace Example
             RectTransform canvas = UI("Canvas", null, default, new Vector2(Screen.width, Screen.height));
             RectTransform content = UI("Content", canvas, default, new Vector2(Screen.width, 0));
             RectTransform sample = UI("ButtonSample", content);
-            sample.gameObject.Add<Image>();
-            sample.gameObject.Add<Button>();
+            sample.gameObject.AddComponent<Image>();
+            sample.gameObject.AddComponent<Button>();
             Image("Thumb", sample);
             Image("Number", sample);
             Text("Text", sample);
-            T grid = Obj("PuzzleSelector").Add<T>();
+            T grid = Obj("PuzzleSelector").AddComponent<T>();
             grid.puzzleCount = puzzleCount;
             grid.Set("parentPanel", canvas).Set("buttonSample", sample).Set("contentPanel", content)
                 .Set("tileColor", new Color(0.9f, 0.9f, 0.9f)).Set("numberColor", new Color(0.2f, 0.2f, 0.2f))

@@ -247,12 +247,12 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message method by name, private ones too, as Unity does.</summary>
-        public static bool Call(Component target, string method, params object[] args)
+        internal static void Call(Component target, string method, params object[] args)
         {
             MethodInfo m = FindMethod(target.GetType(), method, args.Length);
             if (m == null)
             {
-                return false;
+                return;
             }
             try
             {
@@ -262,7 +262,6 @@ namespace UnityEngine
             {
                 Print("error: " + e.InnerException);
             }
-            return true;
         }
 
         static MethodInfo FindMethod(Type type, string name, int argCount)
