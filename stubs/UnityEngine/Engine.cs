@@ -122,11 +122,11 @@ namespace UnityEngine
             {
                 loading = false;
             }
-            for (int i = 0; i < objects.Count; i++)
+            foreach (GameObject g in objects.ToList())
             {
-                if (objects[i].activeInHierarchy)
+                if (g.activeInHierarchy)
                 {
-                    AwakeObject(objects[i]);
+                    AwakeObject(g);
                 }
             }
         }

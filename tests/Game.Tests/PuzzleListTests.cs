@@ -1,3 +1,4 @@
+using System.Linq;
 using Example;
 using TMPro;
 using UnityEngine;
@@ -14,7 +15,7 @@ namespace Game.Tests
         static Color Thumb(string button) => Play.Find(button).transform.GetChild(0).GetComponent<Image>().color;
 
         [Fact]
-        public void ListLaysOutTheButtonsAndAClickSavesTheIndexAndPlays()
+        public void ListLaysOutTheButtonsAndAClickSavesTheIndexAndPlaysWithMusic()
         {
             Play.Start("Chapter03SelectPuzzle");
             Play.Do("wait 0.1");
@@ -29,6 +30,7 @@ namespace Game.Tests
             Assert.True(Play.Printed("fb: Puzzle Index:  1 Chapter=Chapter03PuzzleIndex"));
             Assert.Equal("Chapter03GamePlay", SceneManager.GetActiveScene().name);
             Assert.Equal(1, PlayerPrefs.GetInt("Chapter03PuzzleIndex"));
+            Assert.Contains(Play.Output.SkipWhile(l => l != "scene: Chapter03GamePlay"), l => l.StartsWith("audio: music"));
         }
 
         [Fact]
