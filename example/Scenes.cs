@@ -1,5 +1,4 @@
 // Every scene of the game in build order, each built in code by the builder of the same name.
-using System;
 using UnityEngine;
 
 namespace Example

@@ -14,7 +14,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
         InCubic,
         OutCubic,
@@ -31,9 +30,7 @@ namespace DG.Tweening
     public enum PathMode
     {
         Ignore,
-        Full3D,
-        TopDown2D,
-        Sidescroller2D
+        Full3D
     }
 
     public class Tween

@@ -1,6 +1,5 @@
 // The four chapters' puzzle list scenes, Chapter01SelectPuzzle .. Chapter04SelectPuzzle.
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;

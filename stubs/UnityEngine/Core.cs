@@ -37,11 +37,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && IsNull(this);
@@ -72,9 +67,9 @@ namespace UnityEngine
             return Cloner.Clone(original, position, rotation, parent);
         }
 
-        public static void Destroy(Object obj, float t = 0)
+        public static void Destroy(Object obj)
         {
-            Engine.Destroy(obj, t);
+            Engine.Destroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -94,16 +89,9 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool keep;
-        internal bool isPrefab;
 
         public string tag = "Untagged";
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -209,11 +197,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
+        public string tag => gameObject.tag;
 
         public override string name
         {

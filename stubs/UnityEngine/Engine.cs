@@ -35,7 +35,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double due;
-            public Object target;
         }
 
         class Routine
@@ -136,7 +135,6 @@ namespace UnityEngine
         {
             GameObject go = obj as GameObject ?? (obj as Component).gameObject;
             objects.Remove(go);
-            go.isPrefab = true;
             foreach (Transform child in go.transform.children)
             {
                 MakePrefab(child.gameObject);
@@ -298,7 +296,7 @@ namespace UnityEngine
 
         internal static void CancelTimers(MonoBehaviour owner)
         {
-            timers.RemoveAll(t => t.owner == owner && t.method != null);
+            timers.RemoveAll(t => t.owner == owner);
         }
 
         static void RunTimers()
@@ -309,14 +307,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (t.target != null)
-                {
-                    DestroyNow(t.target);
-                }
-                else if (t.owner != null)
-                {
-                    Call(t.owner, t.method);
-                }
+                Call(t.owner, t.method);
             }
         }
 
@@ -378,17 +369,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object obj, float delay)
+        internal static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null))
             {
                 return;
             }
-            if (delay > 0)
-            {
-                timers.Add(new Timer { target = obj, due = time + delay });
-            }
-            else if (!toDestroy.Contains(obj))
+            if (!toDestroy.Contains(obj))
             {
                 toDestroy.Add(obj);
             }

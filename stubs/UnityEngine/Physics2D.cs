@@ -9,9 +9,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
-        internal Vector3 Center => transform.position + Vector3.Scale(transform.lossyScale, offset);
+        internal Vector3 Center => transform.position;
         internal Vector2 Scale => new Vector2(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
     }
 
@@ -33,7 +32,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider;
-        public GameObject gameObject => collider.gameObject;
     }
 
     static class Physics2DWorld

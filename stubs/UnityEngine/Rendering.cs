@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public Material material;
     }
 
     public class SpriteRenderer : Renderer

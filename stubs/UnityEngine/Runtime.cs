@@ -69,7 +69,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         LeftArrow,
         RightArrow,
@@ -80,16 +79,12 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     /// <summary>Input as the host feeds it: what is set before a frame holds for that frame.</summary>

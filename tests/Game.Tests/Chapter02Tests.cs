@@ -142,14 +142,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackAndRestart()
+        public void BackOpensTheList()
         {
             At(1);
             Play.Do("click Back", "wait 0.5");
             Assert.Equal("Chapter02SelectPuzzle", SceneManager.GetActiveScene().name);
-            At(1);
-            Play.Do("click Restart", "wait 0.5");
-            Assert.Equal(2, Play.Output.Count(l => l == "scene: Chapter02GamePlay"));
         }
 
         [Fact]

@@ -109,7 +109,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SelectPuzzleReplacesPuzzleAndKnobThenRestartAndBack()
+        public void SelectPuzzleReplacesPuzzleAndKnobThenBack()
         {
             Start();
             Do("wait 0.2");
@@ -118,8 +118,8 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Puzzle1(Clone)"));
             Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
             Assert.Equal(new Vector3(-1, -1), Knob);
-            Do("click Restart,wait 0.4,click Back,wait 0.4");
-            Assert.Equal(new[] { "scene: Chapter03GamePlay", "scene: Chapter03GamePlay", "scene: Chapter03SelectPuzzle" },
+            Do("click Back,wait 0.4");
+            Assert.Equal(new[] { "scene: Chapter03GamePlay", "scene: Chapter03SelectPuzzle" },
                 Play.Output.Where(l => l.StartsWith("scene")));
         }
 

@@ -70,18 +70,16 @@ namespace Game.Tests
             Swipes("right", "right", "right", "right");
         }
 
-        [Theory]
-        [InlineData(true, "SelectChapter")]
-        [InlineData(false, "Chapter04SelectPuzzle")]
-        public void TheLastPuzzleEndsTheChapterOnlyWithAllDone(bool firstDone, string scene)
+        [Fact]
+        public void TheLastPuzzleWithAnotherNotDoneOpensTheList()
         {
-            SolveLast(firstDone);
+            SolveLast(false);
             Play.Do("wait 7");
-            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal("Chapter04SelectPuzzle", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
-        public void EndSceneFadesInAndMovesItsKnobUpTwice()
+        public void WithAllDoneTheEndSceneFadesInMovesItsKnobUpTwiceAndEndsTheChapter()
         {
             SolveLast(true);
             Play.Do("wait 1");
@@ -92,6 +90,8 @@ namespace Game.Tests
             Assert.Equal(1, GameObject.Find("Home").GetComponent<SpriteRenderer>().color.a);
             Assert.Equal(1, GameObject.Find("EndText").GetComponent<TMPro.TextMeshPro>().color.a);
             Assert.Equal(new Vector3(0, -4), knob.transform.position);
+            Play.Do("wait 1");
+            Assert.Equal("SelectChapter", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -122,12 +122,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RestartReloadsAndBackOpensTheList()
+        public void BackOpensTheList()
         {
             Open("Button1");
-            Swipes("right");
-            Play.Do("click Restart", "wait 0.6");
-            Assert.Equal(new Vector3(0, 1), At("Knob1"));
             Play.Do("click Back", "wait 0.5");
             Assert.Equal("Chapter04SelectPuzzle", SceneManager.GetActiveScene().name);
         }

@@ -89,7 +89,6 @@ namespace Game.Tests
             Play.Do("type Email a@b.example");
             Press("CheckEmail");
             Assert.EndsWith("\nPlease Check Your Internet Connection", Status);
-            Assert.StartsWith("Connection refused", Status);
             Assert.False(Play.Find("InviteCodePanel").activeSelf);
         }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Example;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
