@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
 
-        internal Vector3 Center => transform.position;
         internal Vector2 Scale => new Vector2(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
     }
 
@@ -60,7 +59,7 @@ namespace UnityEngine
                 live.AddRange(g.components.OfType<Collider2D>().Where(c => c.enabled));
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
-            var shapes = live.Select(c => (c, center: c.Center, size: Size(c), active: c.isTrigger || HasBody(c))).ToList();
+            var shapes = live.Select(c => (c, center: c.transform.position, size: Size(c), active: c.isTrigger || HasBody(c))).ToList();
             for (int i = 0; i < shapes.Count; i++)
             {
                 for (int j = i + 1; j < shapes.Count; j++)
