@@ -255,7 +255,7 @@ public class ChapterScroller : MonoBehaviour
             }
             else if (i < currentChapter - 1 || i > currentChapter)
             {
-                chapters[i].rectTransform.localPosition = new Vector2(chapters[i].rectTransform.localPosition.x, chapters[i].initialRectPosition + Utils.screenRefHeight);
+                chapters[i].rectTransform.localPosition = new Vector2(chapters[i].rectTransform.localPosition.x, (currentChapter - i) * Utils.screenRefHeight - (i < currentChapter ? Utils.screenRefHeight / 2 : 0));
                 continue;
 
             }

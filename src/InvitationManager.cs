@@ -15,7 +15,7 @@ public class InvitationManager : MonoBehaviour
     [SerializeField] TextMeshProUGUI status;
     [SerializeField] GameObject noticePanel;
 
-    static string host = "http://studio.example/PuzzleInvite";
+    static string host = "https://studio.example/PuzzleInvite";
     public static string checkEmail = host + "/checkEmail";
     public static string enterInviteCode = host + "/enterInviteCode";
 
@@ -116,6 +116,7 @@ public class InvitationManager : MonoBehaviour
             Debug.Log(www.error);
             status.text = www.error + "\nPlease Check Your Internet Connection";
         }
+        www.Dispose();
     }
 
     void Update()

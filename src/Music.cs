@@ -69,7 +69,7 @@ public class Music : MonoBehaviour
         AudioClip c1 = musicClips[Random.Range(0, musicClips.Length)];
         while (true)
         {
-            if (c1 == player1.clip || c1 == player2.clip)
+            if (c1 == player1.clip && player1.isPlaying || c1 == player2.clip && player2.isPlaying)
             {
                 c1 = musicClips[Random.Range(0, musicClips.Length)];
             }

@@ -253,6 +253,7 @@ public class PuzzleKnob : MonoBehaviour {
 					enemies[i].Move(null);
 				} else {
 					enemies.RemoveAt(i);
+					i--;
 				}
 			}
 		}
@@ -334,7 +335,7 @@ public class PuzzleKnob : MonoBehaviour {
 
 	public void Fade(float delay, float alpha){
 		foreach(var mat in BaseOfMaterials.GetAllMaterialsByReferenceMaterial(referenceMaterial)){
-			mat.DOColor(new Color(mat.color.r, mat.color.g, mat.color.b, alpha), 0.1f);
+			mat.DOColor(new Color(mat.color.r, mat.color.g, mat.color.b, alpha), 0.1f).SetDelay(delay);
 		}
 	}
 

@@ -24,6 +24,8 @@ public class Ripple : MonoBehaviour {
 	}
 
 	public void StopRipple(){
+		transform.DOKill();
+		GetComponent<SpriteRenderer>().DOKill(true);
 		CancelInvoke();
 	}
 }

@@ -1,6 +1,6 @@
-// Replacement for the DOTween library (DG.Tweening): each tween moves its value from the current
-// one to the target over its duration on the engine clock, with the game's eases, ends exactly on
-// the target and then calls OnComplete; a tween whose target is destroyed is dropped.
+// Replacement for the DOTween library (DG.Tweening): each tween, after its delay, moves its value
+// from the current one to the target over its duration on the engine clock, with the game's eases,
+// ends exactly on the target and then calls OnComplete; a tween whose target is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +39,7 @@ namespace DG.Tweening
         internal float duration;
         internal float elapsed;
         internal Ease ease = Ease.OutQuad;
+        internal float delay;
         internal TweenCallback onComplete;
         internal Action begin;
         internal Action<float, bool> apply;
@@ -74,6 +75,12 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t.delay = delay;
+            return t;
+        }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
@@ -104,6 +111,11 @@ namespace DG.Tweening
                     tweens.Remove(t);
                     continue;
                 }
+                if (t.delay > 1e-5f)
+                {
+                    t.delay -= dt;
+                    continue;
+                }
                 if (!t.started)
                 {
                     t.started = true;
@@ -115,6 +127,19 @@ namespace DG.Tweening
                 if (last)
                 {
                     tweens.Remove(t);
+                    t.onComplete?.Invoke();
+                }
+            }
+        }
+
+        internal static void Kill(UnityEngine.Object target, bool complete)
+        {
+            foreach (Tween t in tweens.Where(t => t.target == target).ToList())
+            {
+                tweens.Remove(t);
+                if (complete)
+                {
+                    t.apply(1, true);
                     t.onComplete?.Invoke();
                 }
             }
@@ -138,6 +163,9 @@ namespace DG.Tweening
 
         static Tweener To(UnityEngine.Object target, Func<Color> get, Action<Color> set, Color end, float duration) =>
             TweenManager.Add(target, get, set, end, duration, Color.LerpUnclamped);
+
+        /// <summary>Stops the target's tweens; with complete, each first jumps to its end and calls OnComplete.</summary>
+        public static void DOKill(this Component target, bool complete = false) => TweenManager.Kill(target, complete);
 
         public static Tweener DOFade(this SpriteRenderer r, float end, float duration) =>
             To(r, () => r.color.a, a => r.color = Alpha(r.color, a), end, duration);

@@ -115,7 +115,7 @@ namespace Chapter02
 				player.canControl = true;
 				player.AddEnemies();
 			}
-			if (tutorial != null)
+			if (tutorial != null && increasePuzzleIndex)
 			{
 				tutorial.ResetValues();
 			}

@@ -304,7 +304,7 @@ namespace Chapter03
 
         public void ResetKnobPosition()
         {
-            player.transform.position = playerPositions[0];
+            player.transform.position = playerPositions[levelIndex];
         }
 
         public void SwapPositions(int index1, int index2)
@@ -322,6 +322,10 @@ namespace Chapter03
         {
             Transform temp = puzzles[index1];
             List<Transform> transforms = new List<Transform>();
+            if (index2 == 0)
+            {
+                transforms.Add(temp);
+            }
             for (int i = 0; i < puzzles.Length; i++)
             {
                 if (puzzles[i] != temp)
@@ -344,11 +348,13 @@ namespace Chapter03
 
             Vector3 tempPos = playerPositions[index1];
             List<Vector3> poses = new List<Vector3>();
+            if (index2 == 0)
+            {
+                poses.Add(tempPos);
+            }
             for (int i = 0; i < playerPositions.Length; i++)
             {
-                // Positions are matched by value, so two puzzles with equal positions are both
-                // removed and the array keeps old values at the end.
-                if (playerPositions[i] != tempPos)
+                if (i != index1)
                 {
                     poses.Add(playerPositions[i]);
                 }

@@ -9,6 +9,7 @@ namespace Chapter04
         /// </summary>
         [SerializeField] private bool multiDestinations;
         private bool used = false;
+        private Collider2D usedBy;
 
         private void Start()
         {
@@ -29,6 +30,7 @@ namespace Chapter04
                 }
                 Debug.Log("You have reached the destination");
                 used = true;
+                usedBy = col;
                 if (GameManager.instance != null)
                 {
                     GameManager.instance.ReachedDestination();
@@ -38,8 +40,12 @@ namespace Chapter04
 
         private void OnTriggerExit2D(Collider2D col)
         {
-            // Reset on any collider leaving, not only the one tagged "BoundDetector", so another
-            // object leaving also rearms the goal.
+            // With multiDestinations only the knob that was counted rearms the goal and takes its
+            // count back; an entry that was ignored is ignored on leaving too.
+            if (multiDestinations && col != usedBy)
+            {
+                return;
+            }
             used = false;
             if (col.tag == "BoundDetector")
             {

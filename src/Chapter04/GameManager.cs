@@ -246,6 +246,10 @@ namespace Chapter04
         {
             Transform temp1 = puzzles[index1];
             List<Transform> list1 = new List<Transform>();
+            if (index2 == 0)
+            {
+                list1.Add(temp1);
+            }
 
             for (int i = 0; i < puzzles.Length; i++)
             {
@@ -255,7 +259,7 @@ namespace Chapter04
                 }
 
                 // Checked after each add, so the moved item is placed once the kept list reaches
-                // index2; index2 0 places it after the first kept item.
+                // index2; index2 0 places it before the loop.
                 if (list1.Count == index2)
                 {
                     list1.Add(temp1);
@@ -271,12 +275,14 @@ namespace Chapter04
 
             Vector3 temp1Position = player1Positions[index1];
             List<Vector3> list2 = new List<Vector3>();
+            if (index2 == 0)
+            {
+                list2.Add(temp1Position);
+            }
 
             for (int i = 0; i < player1Positions.Length; i++)
             {
-                // Positions are matched by value, so any other slot with an equal vector is
-                // dropped from the list as well.
-                if (player1Positions[i] != temp1Position)
+                if (i != index1)
                 {
                     list2.Add(player1Positions[i]);
                 }
@@ -296,10 +302,14 @@ namespace Chapter04
 
             temp1Position = player2Positions[index1];
             List<Vector3> list3 = new List<Vector3>();
+            if (index2 == 0)
+            {
+                list3.Add(temp1Position);
+            }
 
             for (int i = 0; i < player2Positions.Length; i++)
             {
-                if (player2Positions[i] != temp1Position)
+                if (i != index1)
                 {
                     list3.Add(player2Positions[i]);
                 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Networking's web requests: a form post sent for real with HttpClient
-// (so the standard HTTP_PROXY setting applies), its error text or its response text.
+// (so the standard HTTPS_PROXY and SSL_CERT_FILE settings apply), its error text or its response text.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -48,11 +48,12 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         string url;
         WWWForm form;
+        HttpResponseMessage response;
 
         public string error { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
@@ -71,7 +72,7 @@ namespace UnityEngine.Networking
         {
             try
             {
-                HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
                 downloadHandler.text = await response.Content.ReadAsStringAsync();
                 if (!response.IsSuccessStatusCode)
                 {
@@ -82,6 +83,11 @@ namespace UnityEngine.Networking
             {
                 error = e.InnerException?.Message ?? e.Message;
             }
+        }
+
+        public void Dispose()
+        {
+            response?.Dispose();
         }
     }
 }

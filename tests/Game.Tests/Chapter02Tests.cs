@@ -83,8 +83,19 @@ namespace Game.Tests
             At(1);
             Go("right", "right", "up", "down");
             Assert.Equal(0, Puzzle(1).GetComponentInChildren<Gate>().GetComponent<SpriteRenderer>().color.a);
-            Go("right", "right");
+            // Leaving the puzzle in the middle of a ripple stops it at its resting look.
+            Transform ripple = Puzzle(1).Find("Destination").GetChild(0);
+            Go("right");
+            Play.Do("wait 0.9");
+            Assert.True(ripple.localScale.x > 1);
+            Go("right");
             Assert.Equal(2, PlayerPrefs.GetInt(Chapter02.K.PuzzleIndex));
+            for (int i = 0; i < 30; i++)
+            {
+                Play.Do("wait 0.1");
+                Assert.Equal(Vector3.one, ripple.localScale);
+            }
+            Assert.Equal(1, ripple.GetComponent<SpriteRenderer>().color.a);
             At(1);
             Puzzle(1).GetComponentInChildren<Gate>().Set("isOpen", true);
             Go("right", "right", "right", "right");

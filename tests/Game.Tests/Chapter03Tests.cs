@@ -134,13 +134,14 @@ namespace Game.Tests
             Do("wait 0.2,swipe right,wait 0.5");
             Assert.True(Shown(0, "Puzzle2"));
             gm.RecordKnobPosition(1);
+            gm.InsertInPosition(1, 0);
+            gm.SelectPuzzle(1);
+            Do("wait 0.2");
+            Assert.True(Shown(0, "Puzzle2"));
+            Assert.Equal(new Vector3(-1, -1), Knob);
+            Do("swipe right,wait 0.5");
             gm.ResetKnobPosition();
             Assert.Equal(new Vector3(-1, -1), Knob);
-            gm.InsertInPosition(0, 1);
-            gm.SelectPuzzle(0);
-            Do("wait 0.2");
-            Assert.True(Shown(0));
-            Assert.Equal(new Vector3(0, -1), Knob);
 
             Color red = new Color(1, 0, 0, 1);
             gm.ChangeColor("PuzzleGrid", red);

@@ -50,6 +50,10 @@ namespace Game.Tests
             Open("Button1");
             // Knob1 home, out and home again while Knob2 is still on its way.
             Swipes("right", "right", "left", "right");
+            // Knob2 steps onto Knob1's goal, which counts one knob, and off again.
+            GameObject.Find("Knob2").transform.position = new Vector3(2, 1);
+            Play.Do("wait 0.1");
+            GameObject.Find("Knob2").transform.position = new Vector3(1, -1);
             Play.Do("wait 1");
             Assert.Equal(2, Play.Output.Count(l => l == Reached));
             Assert.Equal(0, PlayerPrefs.GetInt(Chapter04.K.PuzzleIndex));
@@ -146,7 +150,7 @@ namespace Game.Tests
             gm.SwapPositions(0, 1);
             Assert.Equal("Puzzle2", Field<Transform[]>(gm, "puzzles")[0].name);
             Assert.Equal(new Vector3(1, -1), p2[0]);
-            gm.InsertInPosition(0, 1);
+            gm.InsertInPosition(1, 0);
             Assert.Equal("Puzzle1", Field<Transform[]>(gm, "puzzles")[0].name);
             Assert.Equal(new Vector3(1, 1), p1[0]);
             gm.ChangeColor("PuzzleGrid", new Color(1, 0, 0));

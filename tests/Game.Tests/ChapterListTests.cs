@@ -26,6 +26,7 @@ namespace Game.Tests
             Play.Do("wait 0.1", "drag -300", "wait 0.6");
             Assert.Equal(new[] { 0f, -1920f }, new[] { Y("0"), Y("1") });
             Play.Find("ScrollPanel").GetComponent<ChapterScroller>().SelectChapter(3);
+            Assert.Equal(new[] { 4800f, 2880f, 960f, 0f }, new[] { Y("0"), Y("1"), Y("2"), Y("3") });
             Play.Do("drag 300", "wait 0.6");
             Assert.Equal(new[] { 960f, 0f }, new[] { Y("2"), Y("3") });
             Play.Do("drag -300", "wait 0.6");

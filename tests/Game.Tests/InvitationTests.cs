@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using InviteServer;
 using TMPro;
 using UnityEngine;
@@ -11,20 +13,27 @@ namespace Game.Tests
 {
     public class InvitationTests
     {
-        // The engine's HttpClient reads HTTP_PROXY once, at its first request: so one free loopback
-        // port for the whole run, where the stand-in server listens during a test, or nothing does.
-        static readonly int Port = FreePort();
+        // The engine's HttpClient reads HTTPS_PROXY and the trusted certificates once, at its first
+        // request: so one free loopback port for the whole run, where the stand-in server listens
+        // during a test, or nothing does; set before the first test of this class runs.
+        static readonly int Port;
 
-        static int FreePort()
+        static InvitationTests()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            Port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
-            return port;
+            string pem = Path.Combine(Path.GetTempPath(), "invite-" + Port + ".pem");
+            File.WriteAllText(pem, Server.Certificate.ExportCertificatePem());
+            setenv("SSL_CERT_FILE", pem, 1);
+            Environment.SetEnvironmentVariable("HTTPS_PROXY", "http://127.0.0.1:" + Port);
+            Environment.SetEnvironmentVariable("https_proxy", "http://127.0.0.1:" + Port);
         }
+
+        // The certificate store is read in native code, which does not see the managed environment.
+        [DllImport("libc")]
+        static extern int setenv(string name, string value, int overwrite);
 
         static string Status => Play.Find("Status").GetComponent<TextMeshProUGUI>().text;
 

@@ -80,6 +80,10 @@ namespace Game.Tests
             Play.Do("wait 15.1");
             Assert.False(players[0].isPlaying);
             Assert.Equal(0.6f, players[1].volume, 3);
+            // The stopped player's old clip may come back; only the playing one is left out.
+            UnityEngine.Random.source = new Picks((first + 1) % 3, first, (first + 2) % 3);
+            Play.Do("wait 45");
+            Assert.Equal("music" + (first + 1), players[0].clip.name);
         }
 
         [Fact]
