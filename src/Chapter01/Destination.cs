@@ -113,11 +113,11 @@ namespace Chapter01
 			}
 			else
 			{
-				int _player = donePuzzle.numDonePuzzles;
-				int _puzzle = donePuzzle.puzzleIndices.Length;
+				int numDonePuzzles = donePuzzle.numDonePuzzles;
+				int puzzleCount = donePuzzle.puzzleIndices.Length;
 				// Integer division gives 1 only when every puzzle is marked done, e.g. 5 / 5; 4 /
 				// 5 gives 0 and returns to selection.
-				if(_player / _puzzle == 1)
+				if(numDonePuzzles / puzzleCount == 1)
 				{
 					CutScene.instance.ChapterComplete();
 				}

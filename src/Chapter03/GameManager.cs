@@ -241,16 +241,16 @@ namespace Chapter03
             DonePuzzle donePuzzle = JsonUtility.FromJson<DonePuzzle>(PlayerPrefs.GetString(K.PuzzlesDone, string.Empty));
             donePuzzle.puzzleIndices[currentPuzzleIndex] = true;
 
-            int num = 0;
+            int donePuzzleCount = 0;
             for (int i = 0; i < donePuzzle.puzzleIndices.Length; i++)
             {
                 if (donePuzzle.puzzleIndices[i])
                 {
-                    num++;
+                    donePuzzleCount++;
                 }
             }
 
-            donePuzzle.numDonePuzzles = num;
+            donePuzzle.numDonePuzzles = donePuzzleCount;
             PlayerPrefs.SetString(K.PuzzlesDone, JsonUtility.ToJson(donePuzzle));
             return donePuzzle;
         }
@@ -281,12 +281,12 @@ namespace Chapter03
             }
             else
             {
-                int num = donePuzzle.numDonePuzzles;
-                int total = donePuzzle.puzzleIndices.Length;
+                int numDonePuzzles = donePuzzle.numDonePuzzles;
+                int puzzleCount = donePuzzle.puzzleIndices.Length;
 
                 // Exact float compare is 1 only when every puzzle is done, e.g. 12/12; 11/12 goes
                 // back to the select screen.
-                if (((float)num / total) == 1)
+                if (((float)numDonePuzzles / puzzleCount) == 1)
                 {
                     CutScene.instance.ChapterComplete();
                 }

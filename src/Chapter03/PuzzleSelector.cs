@@ -26,16 +26,16 @@ namespace Chapter03
 
             // The done count is rebuilt from the flags each time, so a wrong stored count is
             // corrected.
-            int num = 0;
+            int donePuzzleCount = 0;
             for (int i = 0; i < donePuzzle.puzzleIndices.Length; i++)
             {
                 if (donePuzzle.puzzleIndices[i])
                 {
-                    num++;
+                    donePuzzleCount++;
                 }
             }
 
-            donePuzzle.numDonePuzzles = num;
+            donePuzzle.numDonePuzzles = donePuzzleCount;
             PlayerPrefs.SetString(K.PuzzlesDone, JsonUtility.ToJson(donePuzzle));
             SetChapter("Chapter03GamePlay", K.PuzzleIndex);
             Load(donePuzzle);
