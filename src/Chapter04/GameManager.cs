@@ -223,19 +223,19 @@ namespace Chapter04
         /// </summary>
         public void SwapPositions(int index1, int index2)
         {
-            Transform temp1 = puzzles[index1];
+            Transform temp = puzzles[index1];
             puzzles[index1] = puzzles[index2];
-            puzzles[index2] = temp1;
+            puzzles[index2] = temp;
 
-            Vector3 temp1Position = player1Positions[index1];
+            Vector3 tempPos = player1Positions[index1];
 
             player1Positions[index1] = player1Positions[index2];
-            player1Positions[index2] = temp1Position;
+            player1Positions[index2] = tempPos;
 
-            temp1Position = player2Positions[index1];
+            tempPos = player2Positions[index1];
 
             player2Positions[index1] = player2Positions[index2];
-            player2Positions[index2] = temp1Position;
+            player2Positions[index2] = tempPos;
         }
 
         /// <summary>
@@ -244,88 +244,88 @@ namespace Chapter04
         /// </summary>
         public void InsertInPosition(int index1, int index2)
         {
-            Transform temp1 = puzzles[index1];
-            List<Transform> list1 = new List<Transform>();
+            Transform temp = puzzles[index1];
+            List<Transform> transforms = new List<Transform>();
             if (index2 == 0)
             {
-                list1.Add(temp1);
+                transforms.Add(temp);
             }
 
             for (int i = 0; i < puzzles.Length; i++)
             {
-                if (puzzles[i] != temp1)
+                if (puzzles[i] != temp)
                 {
-                    list1.Add(puzzles[i]);
+                    transforms.Add(puzzles[i]);
                 }
 
                 // Checked after each add, so the moved item is placed once the kept list reaches
                 // index2; index2 0 places it before the loop.
-                if (list1.Count == index2)
+                if (transforms.Count == index2)
                 {
-                    list1.Add(temp1);
+                    transforms.Add(temp);
                 }
             }
 
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < transforms.Count; i++)
             {
-                puzzles[i] = list1[i];
+                puzzles[i] = transforms[i];
             }
 
-            list1.Clear();
+            transforms.Clear();
 
-            Vector3 temp1Position = player1Positions[index1];
-            List<Vector3> list2 = new List<Vector3>();
+            Vector3 tempPos = player1Positions[index1];
+            List<Vector3> player1Poses = new List<Vector3>();
             if (index2 == 0)
             {
-                list2.Add(temp1Position);
+                player1Poses.Add(tempPos);
             }
 
             for (int i = 0; i < player1Positions.Length; i++)
             {
                 if (i != index1)
                 {
-                    list2.Add(player1Positions[i]);
+                    player1Poses.Add(player1Positions[i]);
                 }
 
-                if (list2.Count == index2)
+                if (player1Poses.Count == index2)
                 {
-                    list2.Add(temp1Position);
+                    player1Poses.Add(tempPos);
                 }
             }
 
-            for (int i = 0; i < list2.Count; i++)
+            for (int i = 0; i < player1Poses.Count; i++)
             {
-                player1Positions[i] = list2[i];
+                player1Positions[i] = player1Poses[i];
             }
 
-            list2.Clear();
+            player1Poses.Clear();
 
-            temp1Position = player2Positions[index1];
-            List<Vector3> list3 = new List<Vector3>();
+            tempPos = player2Positions[index1];
+            List<Vector3> player2Poses = new List<Vector3>();
             if (index2 == 0)
             {
-                list3.Add(temp1Position);
+                player2Poses.Add(tempPos);
             }
 
             for (int i = 0; i < player2Positions.Length; i++)
             {
                 if (i != index1)
                 {
-                    list3.Add(player2Positions[i]);
+                    player2Poses.Add(player2Positions[i]);
                 }
 
-                if (list3.Count == index2)
+                if (player2Poses.Count == index2)
                 {
-                    list3.Add(temp1Position);
+                    player2Poses.Add(tempPos);
                 }
             }
 
-            for (int i = 0; i < list3.Count; i++)
+            for (int i = 0; i < player2Poses.Count; i++)
             {
-                player2Positions[i] = list3[i];
+                player2Positions[i] = player2Poses[i];
             }
 
-            list3.Clear();
+            player2Poses.Clear();
         }
 
         public void ChangeColor(string elementName, Color color)
@@ -333,17 +333,17 @@ namespace Chapter04
 
             // Expects an object named "Puzzle" whose children each have a first child holding the
             // named element.
-            Transform temp = GameObject.Find("Puzzle").transform;
+            Transform puzzleSet = GameObject.Find("Puzzle").transform;
 
-            Debug.Log(temp.childCount);
-            for (int i = 0; i < temp.childCount; i++)
+            Debug.Log(puzzleSet.childCount);
+            for (int i = 0; i < puzzleSet.childCount; i++)
             {
-                Transform temp1 = temp.GetChild(i).GetChild(0).Find(elementName);
+                Transform element = puzzleSet.GetChild(i).GetChild(0).Find(elementName);
 
-                if (temp1 != null)
+                if (element != null)
                 {
-                    Debug.Log(temp1.name);
-                    ChangeC(temp1, color);
+                    Debug.Log(element.name);
+                    ChangeC(element, color);
                 }
             }
         }
