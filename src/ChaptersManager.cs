@@ -61,7 +61,7 @@ public class ChaptersManager : MonoBehaviour
         {
             // A chapter unlocks the next one at half done or more, e.g. 4 of 8 unlocks it and 3 of
             // 8 does not.
-            if (numTotalPuzzles[p] == 0 || (float)numDonePuzzles[p] / (float)numTotalPuzzles[p] < 0.5f)
+            if (numTotalPuzzles[p] == 0 || (float)numDonePuzzles[p] / numTotalPuzzles[p] < 0.5f)
             {
                 if (p + 1 < chaptersLocked.Length - 1)
                 {
@@ -185,7 +185,7 @@ public class ChaptersManager : MonoBehaviour
     {
         // Integer division of the panel x by the width gives the chapter, e.g. -2160 / 1080 gives
         // -2, then 2.
-        chapterIndex = (int)chaptersPanel.anchoredPosition.x / (int)(Utils.screenRefWidth);
+        chapterIndex = (int)chaptersPanel.anchoredPosition.x / (int)Utils.screenRefWidth;
         chapterIndex = Mathf.Abs(chapterIndex);
 
         Camera.main.DOColor(bgColors[chapterIndex], 0.5f);

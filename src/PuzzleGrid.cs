@@ -85,7 +85,7 @@ public class PuzzleGrid : MonoBehaviour
         paramFB["Chapter"] = puzzleIndexKey;
         FB.LogAppEvent(
             "Puzzle Index: ",
-            (float)(index),
+            index,
             paramFB
         );
         PlayerPrefs.SetInt(puzzleIndexKey, index);

@@ -118,7 +118,7 @@ namespace Chapter02
 				if (colorPrefab.color.Equals(pixelColor))
 				{
 					Vector2 position = new Vector2(x, y);
-					GameObject newTile = Instantiate(colorPrefab.prefab,position,colorPrefab.prefab.transform.rotation,parent);
+					Instantiate(colorPrefab.prefab,position,colorPrefab.prefab.transform.rotation,parent);
 				}
 			}
 		}
